@@ -67,10 +67,12 @@ public class WaypointGrid : MonoBehaviour
         if(mWaypoints.Count > 0)
         {
             Waypoint w = mWaypoints[mWaypoints.Count - 1];
-            // Clicking the last waypoint's cell again ends drawing and discards the waypoints.
+            // Clicking the last waypoint's cell again ends drawing and discards the waypoints and
+            // their path.
             if(w.x == x && w.y == y)
             {
                 mWaypoints.Clear();
+                UpdateSections();
                 waypointTarget.SetActive(false);
                 mDrawing = false;
                 return;
