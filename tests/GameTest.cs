@@ -37,7 +37,13 @@ public abstract class GameTest : IDisposable
 
 	protected static GameObject Find(string name) => Engine.objects.First(g => g.name == name);
 
-	protected static T[] All<T>() => Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<T>()).ToArray();
+	protected static void SetAllHealth(float health)
+	{
+		foreach (HitTarget t in Engine.Active<HitTarget>())
+			t.health = health;
+		foreach (HullTarget t in Engine.Active<HullTarget>())
+			t.health = health;
+	}
 
 	/// <summary>Runs frames until the condition holds, failing after the given game time.</summary>
 	protected static void Until(Func<bool> condition, float seconds)

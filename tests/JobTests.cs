@@ -19,10 +19,10 @@ public class JobTests : GameTest
 		Assert.Contains("sound Click", output);
 		Assert.Contains("scene 1 loaded", output);
 		Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
-		Assert.Same(menuSounds, All<SoundManager>().Single());
+		Assert.Same(menuSounds, Engine.Active<SoundManager>().Single());
 		Assert.Equal(2, Engine.objects.Count(g => g.name == "SoundManager"));
-		Vector3[] droids = All<T90>().Select(t => t.transform.position).ToArray();
-		Vector3[] spawners = All<Spawner>().Select(s => s.transform.position).ToArray();
+		Vector3[] droids = Engine.Active<T90>().Select(t => t.transform.position).ToArray();
+		Vector3[] spawners = Engine.Active<Spawner>().Select(s => s.transform.position).ToArray();
 		Assert.Equal(spawners.Length, droids.Length);
 		Assert.All(spawners, s => Assert.Contains(droids, d => d.x == s.x && d.y == s.y));
 	}
@@ -55,7 +55,7 @@ public class JobTests : GameTest
 	{
 		StartGame();
 		Run("click left 2.5 0.5");
-		Assert.All(All<T90>(), t => Assert.Equal(6, t.transform.position.x));
+		Assert.All(Engine.Active<T90>(), t => Assert.Equal(6, t.transform.position.x));
 		T90 upper = Droid(1.5f), lower = Droid(-1.5f);
 		Run("click left 6 1.5", "click left 6 -1.5");
 		Assert.Equal(2, Output().Split("sound DroidSwitched").Length - 1);
@@ -95,9 +95,9 @@ public class JobTests : GameTest
 		Assert.Contains("sound PowerCoreRepaired", Output());
 		Assert.Equal("Patch", core.GetComponent<SpriteRenderer>().sprite.name);
 		Assert.Equal("Repair5", hull.GetComponent<SpriteRenderer>().sprite.name);
-		Assert.Empty(All<T90>());
+		Assert.Empty(Engine.Active<T90>());
 		Run("wait 5.5");
-		Assert.Equal(2, All<T90>().Length);
+		Assert.Equal(2, Engine.Active<T90>().Count);
 		Assert.Equal("Spawner", spawner.GetComponent<SpriteRenderer>().sprite.name);
 	}
 
@@ -108,7 +108,7 @@ public class JobTests : GameTest
 		for (int i = 0; i < 3; i++)
 			ship.ShieldHit();
 		Laser laser = null;
-		Until(() => (laser = All<Laser>().FirstOrDefault()) != null, 5);
+		Until(() => (laser = Engine.Active<Laser>().FirstOrDefault()) != null, 5);
 		GameObject target = Find(laser.targetName);
 		Assert.Equal(target.transform.position.y, laser.transform.position.y);
 		Output();
@@ -126,13 +126,13 @@ public class JobTests : GameTest
 		Find("Enemy").GetComponent<Enemy>().StopShooting();
 		Assert.False(Find("Shield1").activeSelf);
 		Assert.True(Find("Shield2").activeSelf && Find("Shield3").activeSelf);
-		Assert.All(All<HitTarget>(), t => Assert.Equal(100, t.health));
+		Assert.All(Engine.Active<HitTarget>(), t => Assert.Equal(100, t.health));
 		Until(() => Find("Shield1").activeSelf, 10.1f);
 		Output();
 		for (int i = 0; i < 3; i++)
 			ship.ShieldHit();
 		Assert.Contains("sound ShieldsDown", Output());
-		Assert.DoesNotContain(All<SpriteRenderer>(), s => s.sprite.name == "Shield");
+		Assert.DoesNotContain(Engine.Active<SpriteRenderer>(), s => s.sprite.name == "Shield");
 	}
 
 	[Fact]
@@ -169,10 +169,7 @@ public class JobTests : GameTest
 		string output = "";
 		for (int i = 0; i < 29; i++)
 		{
-			foreach (HitTarget t in All<HitTarget>())
-				t.health = 100;
-			foreach (HullTarget t in All<HullTarget>())
-				t.health = 100;
+			SetAllHealth(100);
 			Run("wait 10");
 			output += Output();
 		}
@@ -200,12 +197,9 @@ public class JobTests : GameTest
 	{
 		StartGame(enemyShooting: true);
 		Run("wait 1.5");
-		foreach (HitTarget t in All<HitTarget>())
-			t.health = 0;
-		foreach (HullTarget t in All<HullTarget>())
-			t.health = 0;
+		SetAllHealth(0);
 		for (int i = 0; i < 60 * 6; i++, Engine.Frame())
-			Assert.Empty(All<Laser>());
+			Assert.Empty(Engine.Active<Laser>());
 		string output = Output();
 		Assert.True(output.IndexOf("sound LowHealth") < output.IndexOf("sound ShipDestroyed"));
 		Assert.Equal("GAME OVER", Find("SummaryText").GetComponent<Text>().text);
@@ -282,7 +276,7 @@ public class JobTests : GameTest
 		Assert.Equal(3, Output().Split("error: ImportBehaviour map left in scene").Length - 1);
 	}
 
-	static T90 Droid(float y) => All<T90>().Single(t => t.transform.position.y == y);
+	static T90 Droid(float y) => Engine.Active<T90>().Single(t => t.transform.position.y == y);
 
 	static string Sprite(Component c) => c.GetComponent<SpriteRenderer>().sprite.name;
 

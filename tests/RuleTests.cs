@@ -12,17 +12,17 @@ public class RuleTests : GameTest
 	{
 		Ship ship = StartGame();
 		List<string> picks = Enumerable.Range(0, 2000).Select(i => ship.GetTarget().name).ToList();
-		foreach (HitTarget system in All<HitTarget>())
+		foreach (HitTarget system in Engine.Active<HitTarget>())
 			Assert.InRange(picks.Count(p => p == system.name), 140, 260);
 		Assert.InRange(picks.Count(p => p.StartsWith("Hull")), 880, 1120);
 
-		foreach (HitTarget system in All<HitTarget>())
+		foreach (HitTarget system in Engine.Active<HitTarget>())
 			system.health = 0;
 		Find("Hull1").GetComponent<HullTarget>().health = 0;
 		picks = Enumerable.Range(0, 300).Select(i => ship.GetTarget().name).ToList();
 		Assert.Equal(new[] { "Hull2", "Hull3", "Hull4" }, picks.Distinct().OrderBy(p => p));
 
-		foreach (HullTarget hull in All<HullTarget>())
+		foreach (HullTarget hull in Engine.Active<HullTarget>())
 			hull.health = 0;
 		Assert.Null(ship.GetTarget());
 	}
@@ -90,8 +90,8 @@ public class RuleTests : GameTest
 	{
 		StartGame();
 		Run("wait 1");
-		HitTarget[] systems = All<HitTarget>();
-		HullTarget[] hull = All<HullTarget>();
+		List<HitTarget> systems = Engine.Active<HitTarget>();
+		List<HullTarget> hull = Engine.Active<HullTarget>();
 		foreach (HullTarget h in hull)
 			h.health = 0;
 		foreach (HitTarget s in systems.Skip(1))
@@ -136,14 +136,14 @@ public class RuleTests : GameTest
 		MethodInfo fire = typeof(Enemy).GetMethod("FireLaser", BindingFlags.Instance | BindingFlags.NonPublic);
 		fire.Invoke(enemy, new object[] { false, Find("Hull3") });
 		fire.Invoke(enemy, new object[] { false, Find("EngineGlow") });
-		Laser stray = All<Laser>().Single(l => l.targetName == "EngineGlow");
+		Laser stray = Engine.Active<Laser>().Single(l => l.targetName == "EngineGlow");
 		Run("wait 0.65");
 		Assert.Equal(0, Find("Hull3").GetComponent<HullTarget>().health);
 		Assert.Equal(100, Find("PowerCore").GetComponent<HitTarget>().health);
 		Assert.Equal(100, Find("WarpDrive1").GetComponent<HitTarget>().health);
 		Assert.True(stray.transform.position.x > 9);
 		Run("wait 0.05");
-		Assert.Empty(All<Laser>());
+		Assert.Empty(Engine.Active<Laser>());
 	}
 
 	[Fact]
@@ -153,7 +153,7 @@ public class RuleTests : GameTest
 		List<double> shots = new List<double>();
 		HashSet<Laser> seen = new HashSet<Laser>();
 		for (int i = 0; i < 60 * 60; i++, Engine.Frame())
-			shots.AddRange(All<Laser>().Where(seen.Add).Select(l => Engine.time));
+			shots.AddRange(Engine.Active<Laser>().Where(seen.Add).Select(l => Engine.time));
 		double[] gaps = shots.Zip(shots.Skip(1), (a, b) => b - a).ToArray();
 		Assert.True(gaps.Length >= 10);
 		Assert.All(gaps, g => Assert.InRange(g, 1.8, 5.02));

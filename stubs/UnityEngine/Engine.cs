@@ -49,8 +49,8 @@ namespace UnityEngine
 		internal static IEnumerable<MonoBehaviour> Behaviours(GameObject g) => !g.activeInHierarchy ? Enumerable.Empty<MonoBehaviour>() :
 			g.components.OfType<MonoBehaviour>().Concat(g.transform.children.SelectMany(c => Behaviours(c.gameObject))).ToList();
 
-		static List<MonoBehaviour> Active() =>
-			objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b).ToList();
+		/// <summary>The components of type T on objects active in their hierarchy.</summary>
+		public static List<T> Active<T>() => objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToList();
 
 		internal static void Awake(MonoBehaviour b)
 		{
@@ -63,14 +63,14 @@ namespace UnityEngine
 			frameCount++;
 			time += Time.deltaTime;
 			Input.NewFrame();
-			foreach (MonoBehaviour b in Active().Where(b => !b.awoken))
+			foreach (MonoBehaviour b in Active<MonoBehaviour>().Where(b => !b.awoken))
 				Awake(b);
-			foreach (MonoBehaviour b in Active().Where(b => !b.started))
+			foreach (MonoBehaviour b in Active<MonoBehaviour>().Where(b => !b.started))
 			{
 				b.started = true;
 				Send(b, "Start", null);
 			}
-			foreach (MonoBehaviour b in Active().Where(b => b.started))
+			foreach (MonoBehaviour b in Active<MonoBehaviour>().Where(b => b.started))
 				Send(b, "Update", null);
 			foreach (Routine r in routines.ToList())
 			{
@@ -135,19 +135,16 @@ namespace UnityEngine
 				Send(b, message, argument);
 		}
 
-		internal static List<Collider2D> Colliders() =>
-			objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider2D>()).ToList();
-
 		// Rigidbodies move by their velocity; overlapping boxes, one with a rigidbody, get trigger or
 		// collision messages when the overlap begins and collision-stay messages while it lasts.
 		static void Physics()
 		{
-			foreach (Rigidbody2D body in objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody2D>()).ToList())
+			foreach (Rigidbody2D body in Active<Rigidbody2D>())
 			{
 				Vector3 p = body.transform.position;
 				body.transform.position = new Vector3(p.x + body.velocity.x * Time.deltaTime, p.y + body.velocity.y * Time.deltaTime, p.z);
 			}
-			List<Collider2D> colliders = Colliders();
+			List<Collider2D> colliders = Active<Collider2D>();
 			HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
 			for (int i = 0; i < colliders.Count; i++)
 			{
@@ -199,7 +196,7 @@ namespace UnityEngine
 	/// <summary>Sits at the origin: one screen unit is one world unit.</summary>
 	public class Camera : Component
 	{
-		public static Camera main => Engine.objects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null);
+		public static Camera main => Engine.Active<Camera>().FirstOrDefault();
 		public Vector3 ScreenToWorldPoint(Vector3 position) => position;
 	}
 
@@ -238,7 +235,7 @@ namespace UnityEngine
 	{
 		/// <summary>With a zero direction: the collider under the point, the one nearest the camera first.</summary>
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) =>
-			new RaycastHit2D { collider = Engine.Colliders().Where(c => c.Contains(origin)).OrderBy(c => c.transform.position.z).FirstOrDefault() };
+			new RaycastHit2D { collider = Engine.Active<Collider2D>().Where(c => c.Contains(origin)).OrderBy(c => c.transform.position.z).FirstOrDefault() };
 	}
 
 	public static class Debug
