@@ -34,7 +34,7 @@ public class ClickTarget : MonoBehaviour {
 				{
 					// Clicking the already active droid skips Deactivate, so it is just activated
 					// again.
-					if(activeBot != null && targetGO != activeBot)
+					if(activeBot != null && targetGO.GetComponent<T90>() != activeBot)
 					{
 						activeBot.Deactivate();
 					}

@@ -29,6 +29,10 @@ public class Enemy : MonoBehaviour {
 			// Shots come faster as the distance left falls: at 90 the delay is 2-5 s times 1.0, at
 			// 0 it is times 0.55.
 			yield return new WaitForSeconds(Random.Range(2f, 5f) * (ship.GetComponent<Ship>().distanceLeft / 200f + .55f));
+			if(!mShooting)
+			{
+				yield break;
+			}
 			GameObject target = ship.GetComponent<Ship>().GetTarget();
 			bool absorbed = ship.GetComponent<Ship>().ShieldsAbsorbed();
 			FireLaser(absorbed, target);

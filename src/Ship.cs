@@ -141,10 +141,10 @@ public class Ship : MonoBehaviour {
 		}
 
 		float before = mDistanceLeft;
-		if(mDistanceLeft > 0)
+		if(mDistanceLeft > 0 && !mFinished)
 		{
 			// Reaching zero stops shooting and input and starts the success summary; the block
-			// then never runs again.
+			// then never runs again, nor after game over.
 			mDistanceLeft -= 0.3f * Time.deltaTime;
 			if(mDistanceLeft < 0f)
 			{
@@ -177,9 +177,13 @@ public class Ship : MonoBehaviour {
 
 			for(int y = 0; y < mTargetList.Count; y++)
 			{
-				if(rand < mHitChances[y] && mTargetList[y].GetComponent<HitTarget>().health > 0)
+				if(rand < mHitChances[y])
 				{
-					return mTargetList[y];
+					if(mTargetList[y].GetComponent<HitTarget>().health > 0)
+					{
+						return mTargetList[y];
+					}
+					break;
 				}
 			}
 

@@ -35,7 +35,7 @@ public class WaypointGrid : MonoBehaviour
             // 3.
             int x = Mathf.FloorToInt((worldPoint.x - transform.position.x) / gridSize + 0.5f);
             int y = Mathf.FloorToInt((worldPoint.y - transform.position.y) / gridSize + 0.5f);
-            waypointTarget.transform.position = new Vector3(x * gridSize, y * gridSize, -1.0f);
+            waypointTarget.transform.position = new Vector3(transform.position.x + x * gridSize, transform.position.y + y * gridSize, -1.0f);
 
             if (Input.GetMouseButtonDown(0))
             {

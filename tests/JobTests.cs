@@ -204,6 +204,8 @@ public class JobTests : GameTest
 		Assert.True(output.IndexOf("sound LowHealth") < output.IndexOf("sound ShipDestroyed"));
 		Assert.Equal("GAME OVER", Find("SummaryText").GetComponent<Text>().text);
 		Assert.False(Find("Tribbler").activeInHierarchy || Find("Tribbler2").activeInHierarchy);
+		Run("wait 300");
+		Assert.Equal("GAME OVER", Find("SummaryText").GetComponent<Text>().text);
 	}
 
 	[Fact]
@@ -260,6 +262,10 @@ public class JobTests : GameTest
 		Run("click left 0 3");
 		Assert.Empty(Sections(grid));
 		Assert.False(Find("WaypointMarker").activeSelf);
+		grid.transform.position = new Vector3(0.5f, 0.5f, 0);
+		grid.DrawStarted(0, 0, null);
+		Run("click left 2.4 3.4");
+		Assert.Equal(new Vector3(2.5f, 3.5f, -1), Find("WaypointMarker").transform.position);
 	}
 
 	[Fact]

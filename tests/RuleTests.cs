@@ -16,6 +16,11 @@ public class RuleTests : GameTest
 			Assert.InRange(picks.Count(p => p == system.name), 140, 260);
 		Assert.InRange(picks.Count(p => p.StartsWith("Hull")), 880, 1120);
 
+		Find("WarpDrive1").GetComponent<HitTarget>().health = 0;
+		picks = Enumerable.Range(0, 2000).Select(i => ship.GetTarget().name).ToList();
+		Assert.DoesNotContain("WarpDrive1", picks);
+		Assert.InRange(picks.Count(p => p == "WarpDrive2"), 140, 260);
+
 		foreach (HitTarget system in Engine.Active<HitTarget>())
 			system.health = 0;
 		Find("Hull1").GetComponent<HullTarget>().health = 0;
