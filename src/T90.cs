@@ -70,7 +70,7 @@ public class T90 : MonoBehaviour {
         {
             Vector2 toTarget = mTarget - new Vector2(transform.position.x, transform.position.y);
             // Converts the Atan2 result from radians to degrees for AngleAxis.
-            float angle = Mathf.Atan2(toTarget.y, toTarget.x) * 57.2957795f;
+            float angle = Mathf.Atan2(toTarget.y, toTarget.x) * Mathf.Rad2Deg;
             transform.rotation = Quaternion.AngleAxis(angle + 90, Vector3.forward);
 
             if (repairTarget)

@@ -54,6 +54,7 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public const float PI = (float)System.Math.PI;
+		public const float Rad2Deg = (float)(180 / System.Math.PI);
 		public static float Sqrt(float f) => (float)System.Math.Sqrt(f);
 		public static float Sin(float f) => (float)System.Math.Sin(f);
 		public static float Atan2(float y, float x) => (float)System.Math.Atan2(y, x);
