@@ -38,7 +38,7 @@ public class ClickTarget : MonoBehaviour {
 					{
 						activeBot.Deactivate();
 					}
-					activeBot = (targetGO.GetComponent<T90>());
+					activeBot = targetGO.GetComponent<T90>();
 
 					activeBot.Activate();
 

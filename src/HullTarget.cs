@@ -36,10 +36,9 @@ public class HullTarget : MonoBehaviour, ITarget {
 				gameObject.layer = 10;
 				repairing = false;
 			}
-			int index = 0;
 			// Maps health onto the repair sprites: with 5 sprites, health 50 picks index 2 and 100
 			// picks index 4.
-			index = (int)((health / 100f) * (repairedSprite.Length - 1));
+			int index = (int)((health / 100f) * (repairedSprite.Length - 1));
 			GetComponent<SpriteRenderer>().sprite = repairedSprite[index];
 		}
 	}

@@ -99,7 +99,7 @@ public class T90 : MonoBehaviour {
 
     void CollideWithHitTarget()
     {
-        HitTarget h = repairTarget.gameObject.GetComponent<HitTarget>();
+        HitTarget h = repairTarget.GetComponent<HitTarget>();
         if (h != null)
             h.StartRepair();
         // Spawns the replacement robot before destroying this one.
