@@ -6,8 +6,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>One test a job, driven through the example's scenes as a player would.</summary>
-public class JobTests : GameTest
+/// <summary>Each part of the game, driven through the example's scenes as a player would.</summary>
+public class GameplayTests : GameTest
 {
 	[Fact]
 	public void StartLoadsTheGameSceneWithADroidAtEachSpawner()
